@@ -1,0 +1,7 @@
+namespace NationalInstruments.VisionCommon
+{
+    internal static class VisionConversionMessageId
+    {
+        public const string DisplayControlNotSupported = "DisplayControlNotSupported";
+    }
+}
