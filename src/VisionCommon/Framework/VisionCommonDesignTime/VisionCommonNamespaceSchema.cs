@@ -19,7 +19,7 @@ namespace NationalInstruments.VisionCommon
         /// <summary>
         /// This string is associated with the latest namespace version for these elements.
         /// </summary>
-        public const string ParsableNamespaceName = "http://www.vendor.example/VisionCommon";
+        public const string ParsableNamespaceName = "http://www.ni.com/VisionCommon";
 
         /// <summary>
         /// This is the latest namespace version for these elements.
