@@ -23,3 +23,21 @@ namespace NationalInstruments.Core
         public string Name { get; }
     }
 }
+
+namespace NationalInstruments.Core
+{
+    /// <summary>
+    /// The answer to a service query: the service, or none.
+    /// </summary>
+    public struct QueryResult<T> where T : class
+    {
+        public QueryResult(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; }
+
+        public bool HasValue => Value != null;
+    }
+}

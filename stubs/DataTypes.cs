@@ -9,3 +9,13 @@ namespace NationalInstruments.DataTypes
         public static readonly DefaultPropertyTypeDescriber Instance = new DefaultPropertyTypeDescriber();
     }
 }
+
+namespace NationalInstruments.DataTypes
+{
+    /// <summary>
+    /// A LabVIEW data type.
+    /// </summary>
+    public class NIType
+    {
+    }
+}

@@ -96,6 +96,8 @@ namespace NationalInstruments.SourceModel.Persistence
     public interface IElementPropertyParser
     {
         string PropertyValue { get; }
+
+        IFixupRegistrar FixupRegistrar { get; }
     }
 
     /// <summary>

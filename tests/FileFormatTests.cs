@@ -23,6 +23,8 @@ namespace VisionCommon.Tests
         {
             public string PropertyValue { get; set; }
 
+            public IFixupRegistrar FixupRegistrar => null;
+
             public void WriteValue(string value) => PropertyValue = value;
         }
 
