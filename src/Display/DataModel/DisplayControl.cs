@@ -14,7 +14,6 @@ using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI;
 using Color = System.Windows.Media.Color;
-using Legacy = NationalInstruments.Vision;
 
 namespace NationalInstruments.VisionCommon
 {

@@ -9,7 +9,6 @@ using NationalInstruments.Core;
 using NationalInstruments.DataManagement.Design;
 using NationalInstruments.MocCommon.Design;
 using NationalInstruments.VI.Design;
-using VisionCommon.Display.Controls;
 
 namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
 {
@@ -279,7 +278,7 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
                 if (e.PropertyName == "ProcessedValue")
                 {
                     var vm = sender as VIProbeViewModel;
-                    var displayControl = VisualTreeWalker.OfType<DisplayControl>(View.Children).FirstOrDefault();
+                    var displayControl = VisualTreeWalker.OfType<DisplayControl>(_displayControlView.Children).FirstOrDefault();
                     if (vm?.ProcessedValue != null && displayControl != null)
                     {
                         var valueCounter = vm.ProcessedValue as ImaqDataValueProcessor.PointerCounter;

@@ -7,7 +7,6 @@ using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.Design;
-using NationalInstruments.PanelCommon.Models;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.ExecutionFramework;

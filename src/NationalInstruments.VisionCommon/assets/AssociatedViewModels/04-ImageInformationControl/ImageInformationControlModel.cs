@@ -277,7 +277,7 @@ namespace NationalInstruments.VisionCommon
         /// <summary>
         /// Gets model initialization with parser.
         /// </summary>
-        [XmlParserFactoryMethod("ImageInformationControl", "http://www.vision.example/VisionCommon")]
+        [XmlParserFactoryMethod("ImageInformationControl", "http://www.ni.com/VisionCommon")]
         public static ImageInformationControlModel Create(IElementCreateInfo info)
         {
             var model = new ImageInformationControlModel();
@@ -304,7 +304,7 @@ namespace NationalInstruments.VisionCommon
         {
             get
             {
-                return XName.Get("ImageInformationControl", "http://www.vision.example/VisionCommon");
+                return XName.Get("ImageInformationControl", "http://www.ni.com/VisionCommon");
             }
         }
 

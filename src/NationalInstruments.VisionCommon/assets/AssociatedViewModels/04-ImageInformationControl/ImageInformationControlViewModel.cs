@@ -5,7 +5,6 @@ using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.Design;
 using NationalInstruments.SourceModel;
-using NationalInstruments.VisionCommon.Display.Models.Commands;
 
 namespace NationalInstruments.VisionCommon
 {

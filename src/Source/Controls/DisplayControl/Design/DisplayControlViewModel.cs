@@ -13,14 +13,12 @@ using NationalInstruments.VI;
 using NationalInstruments.VI.Design;
 using NationalInstruments.ContextualHelp;
 using NationalInstruments.SourceModel.Persistence;
-using UserControl = NationalInstruments.Controls.UserControl;
 using NationalInstruments.Conversion;
 using NationalInstruments.DynamicProperties;
 using System.Windows.Controls;
 using Bitmap = System.Drawing.Bitmap;
 using System.Drawing.Imaging;
 using System.Collections.Specialized;
-using NationalInstruments.VisionCommon.Display.Runtime.Plugin;
 
 namespace NationalInstruments.VisionCommon
 {

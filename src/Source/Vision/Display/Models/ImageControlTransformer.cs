@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using NationalInstruments.Conversion.Classic;
@@ -19,7 +20,6 @@ using NationalInstruments.SourceModel;
 using NationalInstruments.VI;
 using NationalInstruments.VI.DataTypes;
 using NationalInstruments.VisionCommon.Display.Models;
-using PaletteType = NationalInstruments.VisionCommon.Display.Core.PaletteType;
 
 namespace NationalInstruments.VisionCommon
 {
@@ -288,7 +288,7 @@ namespace NationalInstruments.VisionCommon
 						case 20: //Palette Type
 						{
 							int paletteEnum = (stringResource[currentIndex]) + (stringResource[(currentIndex + 1)] << 8) + (stringResource[(currentIndex + 2)] << 16) + (stringResource[(currentIndex + 3)] << 24);
-							displayControlModel.Palette = (NationalInstruments.VisionCommon.Display.Core.PaletteType)paletteEnum;
+							displayControlModel.Palette = (PaletteType)paletteEnum;
 							currentIndex = currentIndex + 4;
 							break;
 						}

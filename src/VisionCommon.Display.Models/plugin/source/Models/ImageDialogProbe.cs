@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
-using NationalInstruments.PlatformFramework;
 using NationalInstruments.VI;
-using NationalInstruments.VisionCommon.Display.Controls;
 
 namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
 {

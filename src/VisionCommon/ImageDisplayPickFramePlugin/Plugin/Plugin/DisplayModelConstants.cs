@@ -8,7 +8,6 @@ using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using System.Windows.Media;
 using NationalInstruments.DataValues;
-using NationalInstruments.VisionCommon.Conversion;
 using NationalInstruments.ExecutionFramework;
 
 namespace NationalInstruments.VisionCommon
