@@ -164,7 +164,7 @@ namespace NationalInstruments.SourceModel.Persistence
         public SourceFileParser(IEnumerable<Assembly> pluginAssemblies, ICompositionHost host = null)
         {
             _host = host;
-            foreach (var type in pluginAssemblies.SelectMany(assembly => assembly.GetTypes()))
+            foreach (var type in pluginAssemblies.SelectMany(LoadableTypes))
             {
                 if (typeof(NamespaceSchema).IsAssignableFrom(type) && type.GetCustomAttribute<ParsableNamespaceSchemaAttribute>() != null)
                 {
@@ -182,6 +182,19 @@ namespace NationalInstruments.SourceModel.Persistence
         }
 
         public IReadOnlyList<NamespaceSchema> Schemas => _schemas;
+
+        // Types that need an assembly this machine lacks (WPF under Mono) are passed over, as the host's composition does.
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(type => type != null);
+            }
+        }
 
         /// <summary>
         /// Brings each namespace of the file that is older than its schema up to the schema's version,
@@ -218,9 +231,9 @@ namespace NationalInstruments.SourceModel.Persistence
         }
 
         /// <summary>
-        /// Upgrades the file, then creates every element that a factory method parses, then runs the post-parse fix-ups in their order.
+        /// Upgrades the file in place, then creates every element that a factory method parses, then runs the post-parse fix-ups in their order.
         /// </summary>
-        public IReadOnlyList<Element> Load(XElement root)
+        public IReadOnlyList<Element> Load(ref XElement root)
         {
             Upgrade(ref root);
             var parse = new SourceFileParse();
@@ -261,17 +274,26 @@ namespace NationalInstruments.SourceModel.Persistence
         }
 
         /// <summary>
-        /// Writes the elements as the host saves them: one XML element each, with its identifier and one attribute per generated property.
+        /// Writes the file as the host saves it: each element is written again in its place (or added), with its identifier
+        /// and one attribute per generated property.
         /// </summary>
-        public XElement Save(IEnumerable<Element> elements, GenerationReason reason = GenerationReason.Save)
+        public XElement Save(XElement file, IEnumerable<Element> elements, GenerationReason reason = GenerationReason.Save)
         {
-            var root = new XElement(PlatformFrameworkNamespace + "SourceFile",
-                _schemas.Select(schema => new XElement(FeatureSetElement, new XAttribute("Name", schema.NamespaceName), new XAttribute("Version", schema.Version.ToVersionString()))));
+            var saved = new XElement(file);
             foreach (var element in elements)
             {
-                root.Add(Generate(element, new ElementGenerationOptions(reason)));
+                var xml = Generate(element, new ElementGenerationOptions(reason));
+                var old = saved.Descendants(element.XmlElementName).FirstOrDefault(candidate => (string)candidate.Attribute(IdentifierAttribute) == element.Identifier);
+                if (old != null)
+                {
+                    old.ReplaceWith(xml);
+                }
+                else
+                {
+                    saved.Add(xml);
+                }
             }
-            return root;
+            return saved;
         }
 
         public static XElement Generate(Element element, ElementGenerationOptions options)

@@ -211,7 +211,11 @@ namespace NationalInstruments.SourceModel
                 }
                 return;
             }
-            SetPropertyExpression(symbol, new ValueExpression(ValueText.Parse(parser.PropertyValue, GetPropertyType(symbol))));
+            var type = GetPropertyType(symbol);
+            if (parser.PropertyValue.Length > 0 || type == typeof(string))
+            {
+                SetPropertyExpression(symbol, new ValueExpression(ValueText.Parse(parser.PropertyValue, type)));
+            }
         }
 
         /// <summary>

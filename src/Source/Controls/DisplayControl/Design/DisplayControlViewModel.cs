@@ -13,7 +13,6 @@ using NationalInstruments.VI;
 using NationalInstruments.VI.Design;
 using NationalInstruments.ContextualHelp;
 using NationalInstruments.SourceModel.Persistence;
-using NationalInstruments.Conversion;
 using NationalInstruments.DynamicProperties;
 using System.Windows.Controls;
 using Bitmap = System.Drawing.Bitmap;
