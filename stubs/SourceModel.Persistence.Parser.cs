@@ -166,17 +166,29 @@ namespace NationalInstruments.SourceModel.Persistence
             _host = host;
             foreach (var type in pluginAssemblies.SelectMany(LoadableTypes))
             {
-                if (typeof(NamespaceSchema).IsAssignableFrom(type) && type.GetCustomAttribute<ParsableNamespaceSchemaAttribute>() != null)
+                try
                 {
-                    _schemas.Add((NamespaceSchema)Activator.CreateInstance(type));
+                    Register(type);
                 }
-                foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                catch (TypeLoadException)
                 {
-                    var factory = method.GetCustomAttribute<XmlParserFactoryMethodAttribute>();
-                    if (factory != null)
-                    {
-                        _factories[XName.Get(factory.ElementName, factory.NamespaceName)] = method;
-                    }
+                    // A type that needs an assembly this machine lacks (WPF under Mono) is passed over.
+                }
+            }
+        }
+
+        private void Register(Type type)
+        {
+            if (typeof(NamespaceSchema).IsAssignableFrom(type) && type.GetCustomAttribute<ParsableNamespaceSchemaAttribute>() != null)
+            {
+                _schemas.Add((NamespaceSchema)Activator.CreateInstance(type));
+            }
+            foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+            {
+                var factory = method.GetCustomAttribute<XmlParserFactoryMethodAttribute>();
+                if (factory != null)
+                {
+                    _factories[XName.Get(factory.ElementName, factory.NamespaceName)] = method;
                 }
             }
         }

@@ -139,14 +139,16 @@ namespace NationalInstruments.SourceModel
 
         public IDocumentation Documentation => _documentation ?? (_documentation = CreateDocumentation());
 
-        public static PropertySymbol ExposePropertySymbol<T>(string name, object defaultValue)
+        public static SerializablePropertySymbol ExposePropertySymbol<T>(string name, object defaultValue)
         {
             return ExposePropertySymbol<T>(name, defaultValue, null);
         }
 
-        public static PropertySymbol ExposePropertySymbol<T>(string name, object defaultValue, PropertyExpressionSerializer serializer)
+        public static SerializablePropertySymbol ExposePropertySymbol<T>(string name, object defaultValue, PropertyExpressionSerializer serializer)
         {
-            return Expose(typeof(T), new SerializablePropertySymbol(name, typeof(T), defaultValue, serializer));
+            var symbol = new SerializablePropertySymbol(name, typeof(T), defaultValue, serializer);
+            Expose(typeof(T), symbol);
+            return symbol;
         }
 
         public static PropertySymbol ExposeNonPersistedPropertySymbol<T>(string name, object defaultValue)
@@ -398,7 +400,7 @@ namespace NationalInstruments.SourceModel
     /// </summary>
     public abstract class VisualModel : UIModel
     {
-        public static readonly PropertySymbol IncludeInCaptureSymbol = ExposePropertySymbol<VisualModel>("IncludeInCapture", true);
+        public static readonly SerializablePropertySymbol IncludeInCaptureSymbol = ExposePropertySymbol<VisualModel>("IncludeInCapture", true);
 
         public bool IncludeInCapture
         {

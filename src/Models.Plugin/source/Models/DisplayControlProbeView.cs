@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using NationalInstruments.Core;
 using NationalInstruments.DataManagement.Design;
-using NationalInstruments.MocCommon.Design;
 using NationalInstruments.VI.Design;
 
 namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
