@@ -106,7 +106,8 @@ namespace NationalInstruments.SourceModel.Persistence
     }
 
     /// <summary>
-    /// Text form of plain property values: enums by name, numbers and booleans invariant, other types through their type converter.
+    /// Text form of plain property values: enums by name, numbers and booleans invariant, colours and brushes as #AARRGGBB,
+    /// other types through their type converter.
     /// </summary>
     public static class ValueText
     {
@@ -123,6 +124,11 @@ namespace NationalInstruments.SourceModel.Persistence
             if (typeof(IConvertible).IsAssignableFrom(type))
             {
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            }
+            if (type == typeof(SMColor) || type == typeof(SMBrush))
+            {
+                var color = SMColor.FromUInt32(uint.Parse(text.TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
+                return type == typeof(SMColor) ? (object)color : new SMBrush(color);
             }
             var converter = TypeDescriptor.GetConverter(type);
             if (converter.CanConvertFrom(typeof(string)))
@@ -142,6 +148,10 @@ namespace NationalInstruments.SourceModel.Persistence
                     return enumValue.ToString();
                 case IConvertible convertible:
                     return convertible.ToString(CultureInfo.InvariantCulture);
+                case SMBrush brush:
+                    return Format(brush.Color);
+                case SMColor color:
+                    return string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}{3:X2}", color.Alpha, color.Red, color.Green, color.Blue);
                 default:
                     return TypeDescriptor.GetConverter(value).ConvertToInvariantString(value);
             }

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
@@ -117,6 +121,28 @@ namespace VisionCommon.Tests
             Assert.Equal(palette, (RGB[])((ValueExpression)parsed).Value);
             Assert.True(serializer.AreEqual(new ValueExpression(palette), parsed));
             Assert.False(serializer.AreEqual(new ValueExpression(palette.Take(255).ToArray()), parsed));
+        }
+
+        [Fact]
+        public void ExportedEnumConvertersRoundTripEveryMemberAndRefuseUnknownNames()
+        {
+            var converters = new[]
+            {
+                typeof(BackgroundFillStyleTypeConverter), typeof(BackgroundHatchStyleTypeConverter), typeof(PaletteTypeTypeConverter),
+                typeof(DisplayMappingConversionMethodChoiceTypeConverter), typeof(ToolbarToolTypeConverter)
+            }.Select(type => new { Type = type, Export = type.GetCustomAttribute<ExportTypeConverterAttribute>() });
+
+            foreach (var found in converters)
+            {
+                var converter = (TypeConverter)Activator.CreateInstance(found.Type);
+                Assert.Equal(found.Export.ConvertedType.Name, found.Export.Name);
+                foreach (var value in Enum.GetValues(found.Export.ConvertedType))
+                {
+                    Assert.Equal(value, converter.ConvertFromInvariantString(converter.ConvertToInvariantString(value)));
+                }
+                Assert.Throws<FormatException>(() => converter.ConvertFromInvariantString("NoSuchMember"));
+            }
+            Assert.Equal(PaletteType.User16Bit, new PaletteTypeTypeConverter().ConvertFromInvariantString("UserDefined16Bit"));
         }
     }
 }
