@@ -225,7 +225,7 @@ namespace NationalInstruments.Design
         }
 
         /// <summary>
-        /// Makes the view once and passes it the model's properties that are set.
+        /// Makes the view once, passes it the model's properties that are set, and then each property the model sets.
         /// </summary>
         internal void EnsureViewCreated()
         {
@@ -234,6 +234,7 @@ namespace NationalInstruments.Design
                 return;
             }
             ProxiedElement = CreateView();
+            Model.PropertyExpressionChanged += symbol => SetProperty(symbol, Model.GetPropertyExpression(symbol).CurrentValue);
             foreach (var symbol in Model.Symbols)
             {
                 var expression = Model.GetPropertyExpression(symbol);

@@ -250,9 +250,15 @@ namespace NationalInstruments.SourceModel
             return _expressions.TryGetValue(identifier, out var expression) ? expression : null;
         }
 
+        /// <summary>
+        /// Raised when a property's expression is set, with the property's symbol.
+        /// </summary>
+        public event Action<PropertySymbol> PropertyExpressionChanged;
+
         public virtual void SetPropertyExpression(PropertySymbol identifier, PropertyExpression expression)
         {
             _expressions[identifier] = expression;
+            PropertyExpressionChanged?.Invoke(identifier);
         }
 
         public virtual Type GetPropertyType(PropertySymbol identifier)

@@ -223,6 +223,7 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
         }
     }
 
+    [System.ComponentModel.Composition.Export(typeof(IDataViewWithValueProcessor))]
     internal class DisplayControlProbeView: IDataViewWithValueProcessor
     {
         private readonly Grid _displayControlView;
