@@ -1,17 +1,24 @@
-// Stand-in for LabVIEW NXG's NationalInstruments.CommonModel (terminals shared by the source model and DFIR); not the real SDK.
+// Stand-in for LabVIEW NXG's NationalInstruments.CommonModel (terminals shared by the source model and DFIR) and the
+// data-flow direction (NationalInstruments); not the real SDK.
 using System.Collections.Generic;
 using System.Xml.Linq;
 using NationalInstruments.DataTypes;
 using NationalInstruments.SourceModel;
 
-namespace NationalInstruments.CommonModel
+namespace NationalInstruments
 {
+    /// <summary>
+    /// Whether data flows into or out of a terminal or accessor.
+    /// </summary>
     public enum Direction
     {
         Input,
         Output
     }
+}
 
+namespace NationalInstruments.CommonModel
+{
     /// <summary>
     /// A terminal of a node: where a wire carries data of its type in or out.
     /// </summary>
