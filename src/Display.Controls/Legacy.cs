@@ -58,7 +58,7 @@ namespace NationalInstruments.VisionCommon
         /// </summary>
         public static class WIL
         {
-            [DllImport("nivision.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+            [DllImport("nivision.dll", CharSet = CharSet.Ansi)]
             private static extern int imaqWriteFile(IntPtr image, string fileName, IntPtr colorTable);
 
             /// <summary>
