@@ -37,7 +37,5 @@ namespace NationalInstruments.Core
         }
 
         public T Value { get; }
-
-        public bool HasValue => Value != null;
     }
 }

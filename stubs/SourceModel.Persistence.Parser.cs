@@ -203,8 +203,6 @@ namespace NationalInstruments.SourceModel.Persistence
             }
         }
 
-        public IReadOnlyList<NamespaceSchema> Schemas => _schemas;
-
         // Types that need an assembly this machine lacks (WPF under Mono) are passed over, as the host's composition does.
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
         {

@@ -83,9 +83,6 @@ namespace NationalInstruments.SourceModel
 
     public class SMFont
     {
-        public string FamilyName { get; set; }
-
-        public double Size { get; set; }
     }
 
     public struct SMRect
