@@ -20,4 +20,12 @@ namespace NationalInstruments.DataManagement.Design
 
         void BindToViewModel(IViewModel viewModel);
     }
+
+    /// <summary>
+    /// Turns one probed value into what a probe's view shows; the host hands each probed value through it.
+    /// </summary>
+    public interface IDataValueProcessor
+    {
+        object ProcessValue(object value);
+    }
 }

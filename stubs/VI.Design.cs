@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using NationalInstruments.Core;
+using NationalInstruments.DataManagement.Design;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 
@@ -44,11 +45,13 @@ namespace NationalInstruments.VI.Design
     /// </summary>
     public class VIProbeViewModel : IViewModel, INotifyPropertyChanged
     {
+        private readonly IDataValueProcessor _processor;
         private object _processedValue;
 
-        public VIProbeViewModel(Element model)
+        public VIProbeViewModel(Element model, IDataValueProcessor processor)
         {
             Model = model;
+            _processor = processor;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -63,6 +66,14 @@ namespace NationalInstruments.VI.Design
                 _processedValue = value;
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ProcessedValue)));
             }
+        }
+
+        /// <summary>
+        /// Hands one probed value through the probe's value processor.
+        /// </summary>
+        public void ProbeValue(object value)
+        {
+            ProcessedValue = _processor.ProcessValue(value);
         }
     }
 }

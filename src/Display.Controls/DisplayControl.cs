@@ -594,7 +594,7 @@ namespace NationalInstruments.VisionCommon
             RGB[] user = Palette == PaletteType.User ? UserDefinedPalette8Bit : Palette == PaletteType.User16Bit ? UserDefinedPalette16Bit : null;
             Color[] palette = BitmapHelper.CreatePalette(Palette, sixteenBitPalette ? 65536 : 256, user);
             double low = 0, scale = 1;
-            if (!sixteenBitPalette && data.Type != BitmapHelper.ImageU8 && data.Type != BitmapHelper.ImageHSL)
+            if (!sixteenBitPalette && data.Colors == null && data.Type != BitmapHelper.ImageU8 && data.Type != BitmapHelper.ImageHSL)
             {
                 GetDisplayMapping(data, sixteenBit, out low, out scale);
             }

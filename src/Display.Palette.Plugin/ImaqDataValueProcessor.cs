@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.Composition;
+using NationalInstruments.DataManagement.Design;
 
 namespace NationalInstruments.VisionCommon
 {
@@ -6,7 +8,8 @@ namespace NationalInstruments.VisionCommon
     /// Makes a probed image what the probe's display shows: a copy in NI Vision's image store under the probe's own name,
     /// and a counter that changes with each value.
     /// </summary>
-    public class ImaqDataValueProcessor
+    [Export(typeof(IDataValueProcessor))]
+    public class ImaqDataValueProcessor : IDataValueProcessor
     {
         private readonly string _probeImageGuid = Guid.NewGuid().ToString("N").ToUpper();
         private uint _counter;
@@ -24,6 +27,8 @@ namespace NationalInstruments.VisionCommon
             }
             return new PointerCounter(_probeImageGuid, probeImage, ++_counter);
         }
+
+        object IDataValueProcessor.ProcessValue(object value) => ProcessValue((IntPtr)value);
 
         /// <summary>
         /// A processed probe value: the probe image's name and pointer, and the value's number.
