@@ -53,7 +53,8 @@ namespace NationalInstruments.SourceModel.Persistence
                 var attribute = Xml.Attribute(symbol.Name);
                 if (attribute != null && symbol.IsPersisted)
                 {
-                    var referenced = _parse.Identifiers.Contains(attribute.Value) && attribute.Value != identifier ? attribute.Value : null;
+                    var holdsElement = typeof(Element).IsAssignableFrom(element.GetType().GetProperty(symbol.Name)?.PropertyType);
+                    var referenced = holdsElement && _parse.Identifiers.Contains(attribute.Value) && attribute.Value != identifier ? attribute.Value : null;
                     element.ParseProperty(symbol, new AttributePropertyParser(attribute.Value, referenced, this));
                 }
             }
@@ -231,10 +232,6 @@ namespace NationalInstruments.SourceModel.Persistence
                     continue;
                 }
                 var fileVersion = VersionExtensions.Parse((string)featureSet.Attribute("Version"));
-                if (fileVersion < schema.OldestCompatibleVersion)
-                {
-                    throw new FormatException(string.Format(CultureInfo.InvariantCulture, "{0} version {1} is older than the oldest version this plug-in reads.", schema.NamespaceName, featureSet.Attribute("Version").Value));
-                }
                 if (fileVersion >= schema.Version)
                 {
                     continue;
