@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -35,7 +36,16 @@ namespace VisionCommon.Example
             }
 
             var parser = new SourceFileParser(new[] { typeof(ToolbarControlModel).Assembly });
-            var elements = parser.Load(ref root);
+            IReadOnlyList<Element> elements;
+            try
+            {
+                elements = parser.Load(ref root);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("cannot load {0}: {1}", args[0], e.GetBaseException().Message);
+                return 1;
+            }
             foreach (var element in elements.Where(element => element.XmlElementName.NamespaceName == VisionCommonNamespaceSchema.ParsableNamespaceName))
             {
                 Console.WriteLine("{0} {1}", element.XmlElementName.LocalName, element.Identifier);

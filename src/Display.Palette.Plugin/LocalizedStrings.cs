@@ -8,7 +8,7 @@ namespace NationalInstruments.VisionCommon.Display.Models
         public static string ClearROILabel => "Delete All ROIs";
         public static string ClearROIPluginNodeDescription => "Deletes all regions of interest from the image display.";
         public static string ClearROIPluginNodeName => "Clear ROI";
-        public static string DisplayControlNotSupported => "Image displays are not supported inside a {0}; the display was replaced with an image reference control.";
+        public static string DisplayControlNotSupported => "Image displays are not supported inside {0} controls; the display was replaced with an image reference control.";
         public static string ErrorInName => "error in";
         public static string ErrorOutName => "error out";
         public static string GetLastEventPluginNodeAnnulusToolName => "Annulus";
