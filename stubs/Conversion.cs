@@ -67,8 +67,6 @@ namespace NationalInstruments.Conversion.Classic
     {
         private readonly Dictionary<string, SMRect> _originalBounds = new Dictionary<string, SMRect>();
 
-        public IReadOnlyDictionary<string, SMRect> OriginalBounds => _originalBounds;
-
         public void AddOrUpdateOriginalBoundsMappingPanelItem(string identifier, SMRect originalBounds)
         {
             _originalBounds[identifier] = originalBounds;

@@ -126,11 +126,6 @@ namespace NationalInstruments.Core
     /// </summary>
     public class CreateContextMenuRoutedEventArgs : RoutedEventArgs
     {
-        public CreateContextMenuRoutedEventArgs()
-            : base(ContextMenuSupport.CreateContextMenuEvent)
-        {
-        }
-
         public List<object> Items { get; } = new List<object>();
 
         public void Clear()

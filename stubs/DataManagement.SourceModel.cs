@@ -1,6 +1,4 @@
 // Stand-in for LabVIEW NXG's custom data-accessor DFIR (NationalInstruments.DataManagement.SourceModel); not the real SDK.
-using NationalInstruments.CommonModel;
-using NationalInstruments.Dfir;
 
 namespace NationalInstruments.DataManagement.SourceModel
 {
@@ -9,12 +7,6 @@ namespace NationalInstruments.DataManagement.SourceModel
     /// </summary>
     public class DataAccessorInformation
     {
-        public DataAccessorInformation(Direction dataAccessorDirection, bool isWired)
-        {
-            DataAccessorDirection = dataAccessorDirection;
-            IsWired = isWired;
-        }
-
         /// <summary>
         /// Input when the diagram writes the value.
         /// </summary>
@@ -34,16 +26,7 @@ namespace NationalInstruments.DataManagement.SourceModel
     /// </summary>
     public interface ICustomDataAccessorDfirGenerator
     {
-        bool IsBeingOnConnectorPaneAllowed(DataAccessorInformation dataAccessorInformation);
-
-        bool IsDataAccessorDirectionAllowed(DataAccessorInformation dataAccessorInformation);
-
         CustomDataAccessorDfirGenerationLocation GetDfirGenerationLocation(DataAccessorInformation dataAccessorInformation);
-
-        /// <summary>
-        /// Adds the accessor's DFIR to the diagram and gives the terminal the accessor's wire joins.
-        /// </summary>
-        Terminal GenerateCustomDfir(Diagram dfirDiagram, DataAccessorInformation dataAccessorInformation);
     }
 
     /// <summary>

@@ -249,7 +249,6 @@ namespace NationalInstruments.DataTypes
 
     public enum NativeMethodThreadingRestriction
     {
-        Any,
         UITheadOnly
     }
 

@@ -304,11 +304,6 @@ namespace NationalInstruments.Dfir.Plugin
             CopyTerminals(toCopy.Terminals);
         }
 
-        /// <summary>
-        /// A copy of this node in <paramref name="newParentNode"/>.
-        /// </summary>
-        public Node Copy(Node newParentNode, NodeCopyInfo copyInfo) => CopyNodeInto(newParentNode, copyInfo);
-
         public abstract DecomposeStrategy DecomposeWhen(ISemanticAnalysisTargetInfo targetInfo);
 
         public abstract Task DecomposeAsync(Diagram diagram, DecompositionTerminalAssociator terminalAssociator, ISemanticAnalysisTargetInfo targetInfo, CompileCancellationToken cancellationToken);

@@ -64,25 +64,12 @@ namespace NationalInstruments.DynamicProperties
             return this;
         }
 
-        public T GetService<T>(Type elementType) where T : class
-        {
-            foreach (var service in _services)
-            {
-                if (service.Key.IsAssignableFrom(elementType) && service.Value is T found)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         public override string ToString() => Name;
     }
 
     [Flags]
     public enum MutationAttributes
     {
-        None = 0,
         PersistFile = 1
     }
 
@@ -91,15 +78,9 @@ namespace NationalInstruments.DynamicProperties
     /// </summary>
     public interface IXmlMutation
     {
-        MutationAttributes Attributes { get; }
-
         Version Version { get; }
 
-        DateTime DateAdded { get; }
-
         bool MutateForward(ref XElement rootElement, out IDictionary<string, Version> addedNamespaces);
-
-        bool MutateBackward(ref XElement rootElement, out IDictionary<string, Version> addedNamespaces);
     }
 
     public static class VersionExtensions

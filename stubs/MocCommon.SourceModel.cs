@@ -20,10 +20,5 @@ namespace NationalInstruments.MocCommon.SourceModel
             Dependencies.Remove(model);
             Dependencies.Add(model, dataType);
         }
-
-        public static NIType GetTypeDefinitionDependencies(Element model)
-        {
-            return Dependencies.TryGetValue(model, out var dataType) ? dataType : null;
-        }
     }
 }

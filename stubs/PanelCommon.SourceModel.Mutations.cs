@@ -21,14 +21,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
             _controlName = controlName;
             _dependencyAttributeName = dependencyAttributeName;
             Version = VersionExtensions.Parse(version);
-            DateAdded = dateAdded;
         }
 
-        public MutationAttributes Attributes => MutationAttributes.PersistFile;
-
         public Version Version { get; }
-
-        public DateTime DateAdded { get; }
 
         public bool MutateForward(ref XElement rootElement, out IDictionary<string, Version> addedNamespaces)
         {
@@ -39,11 +34,6 @@ namespace NationalInstruments.PanelCommon.SourceModel
                 control.SetAttributeValue(_dependencyAttributeName, string.Empty);
             }
             return controls.Count > 0;
-        }
-
-        public bool MutateBackward(ref XElement rootElement, out IDictionary<string, Version> addedNamespaces)
-        {
-            throw new NotSupportedException();
         }
     }
 }

@@ -101,16 +101,6 @@ namespace NationalInstruments.PanelCommon.SourceModel.Validation
 
         protected abstract PropertyBindingBehavior DefaultPropertyBindingBehavior { get; }
 
-        /// <summary>
-        /// The binding behaviour of the default property.
-        /// </summary>
-        public PropertyBindingBehavior GetDefaultPropertyBindingBehavior() => DefaultPropertyBindingBehavior;
-
-        public PropertyTypeCompatibilityResult IsCompatibleBehavior(string propertyName, PropertyBindingBehavior newBehavior)
-        {
-            return IsCompatibleBehaviorCore(propertyName, newBehavior);
-        }
-
         protected abstract PropertyTypeCompatibilityResult IsCompatibleBehaviorCore(string propertyName, PropertyBindingBehavior newBehavior);
     }
 
@@ -124,7 +114,6 @@ namespace NationalInstruments.PanelCommon.SourceModel.Validation
     /// </summary>
     public interface IDescribePropertyTypeProvider
     {
-        BoundPropertyTypeDescriber GetDescriber(NIType dataType);
     }
 
     public class BoundPropertyTypeDescriber
@@ -142,17 +131,12 @@ namespace NationalInstruments.PanelCommon.SourceModel.Validation
 
     public class PropertyTypeDescriberProvider : IDescribePropertyTypeProvider
     {
-        private readonly Func<NIType, BoundPropertyTypeDescriber> _createDescriber;
-
         public PropertyTypeDescriberProvider(UIModel controlModel, Func<NIType, BoundPropertyTypeDescriber> createDescriber)
         {
             ControlModel = controlModel;
-            _createDescriber = createDescriber;
         }
 
         public UIModel ControlModel { get; }
-
-        public BoundPropertyTypeDescriber GetDescriber(NIType dataType) => _createDescriber(dataType);
     }
 }
 

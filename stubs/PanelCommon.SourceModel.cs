@@ -102,11 +102,6 @@ namespace NationalInstruments.PanelCommon.SourceModel
                 NoLabel.Add(model, null);
             }
         }
-
-        public static bool GetShouldGetLabel(UIModel model)
-        {
-            return !NoLabel.TryGetValue(model, out _);
-        }
     }
 
     /// <summary>
@@ -114,14 +109,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// </summary>
     public abstract class PanelControlModel : VisualModel
     {
-        private IList<IDiagramEvent> _diagramEvents;
-
         /// <summary>
         /// The control's label, or null.
         /// </summary>
         public UIModel Label { get; set; }
-
-        public IList<IDiagramEvent> DiagramEvents => _diagramEvents ?? (_diagramEvents = SetupDiagramEvents());
 
         protected virtual IList<IDiagramEvent> SetupDiagramEvents()
         {

@@ -39,13 +39,6 @@ namespace NationalInstruments.SourceModel
     /// </summary>
     public class TypelessXamlElement
     {
-        public TypelessXamlElement(Type controlType)
-        {
-            ControlType = controlType;
-        }
-
-        public Type ControlType { get; }
-
         public Dictionary<NameWithNamespace, object> AttributePropertyValues { get; } = new Dictionary<NameWithNamespace, object>();
     }
 
@@ -123,24 +116,6 @@ namespace NationalInstruments.SourceModel
         public virtual void GenerateAdditionalData(UIModel model, TypelessXamlElement xaml, XamlGenerationContext context)
         {
             xaml.AttributePropertyValues[new NameWithNamespace("Name", "http://schemas.microsoft.com/winfx/2006/xaml")] = context.ComputeElementName(model);
-        }
-
-        /// <summary>
-        /// Generates the control's XAML element from the model's properties.
-        /// </summary>
-        public TypelessXamlElement Generate(UIModel model, XamlGenerationContext context)
-        {
-            var xaml = new TypelessXamlElement(ControlType);
-            foreach (var symbol in model.Symbols)
-            {
-                var expression = model.GetPropertyExpression(symbol);
-                if (expression != null)
-                {
-                    VisitProperty(model, symbol, expression, xaml, context);
-                }
-            }
-            GenerateAdditionalData(model, xaml, context);
-            return xaml;
         }
 
         public static NameWithNamespace GetAttachedPropertyNameWithNamespace(DependencyProperty property, string xmlNamespace)

@@ -311,8 +311,7 @@ namespace NationalInstruments.SourceModel
     public enum GenerationReason
     {
         Save,
-        ClipboardCopy,
-        Xaml
+        ClipboardCopy
     }
 
     public class ElementGenerationOptions
