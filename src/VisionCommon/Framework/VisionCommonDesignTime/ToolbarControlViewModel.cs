@@ -122,6 +122,10 @@ namespace NationalInstruments.VisionCommon
             switch (propertyName)
             {
                 case "DisplayControlModel":
+                    if (DisplayViewModel == null)
+                    {
+                        break;
+                    }
                     UIViewModelHelpers.EnsureViewCreated(DisplayViewModel);
                     DisplayControl displayControl = DisplayViewModel.ProxiedElement as DisplayControl;
                     if (displayControl != null && toolbarControl!=null)

@@ -95,6 +95,8 @@ namespace NationalInstruments.VisionCommon
             switch (identifier.Name)
             {
                 case "DisplayControlModel":
+                    if (DisplayViewModel == null)
+                        break;
                     UIViewModelHelpers.EnsureViewCreated(DisplayViewModel);
                     DisplayControl display = DisplayViewModel.ProxiedElement as DisplayControl;
                     if (display != null && control != null)

@@ -134,7 +134,7 @@ namespace NationalInstruments.VisionCommon
                     item.LastROIDrawEvent += OnROIElementChanged;
                 }
             }
-            if (e.Action == NotifyCollectionChangedAction.Remove && e.OldItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace) && e.OldItems != null)
             {
                 foreach (ROIElement item in e.OldItems)
                 {
