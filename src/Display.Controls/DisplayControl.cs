@@ -607,7 +607,7 @@ namespace NationalInstruments.VisionCommon
         private void GetDisplayMapping(BitmapHelper.ImageData data, bool sixteenBit, out double low, out double scale)
         {
             var method = DisplayMappingConversionMethod;
-            int shift = -1;
+            int shift = -1, bits = 8;
             if (sixteenBit && data.BitDepth > 0 && DisplayMappingApplyWhenBitDepthZero)
             {
                 shift = (int)data.BitDepth - 8;
@@ -615,6 +615,7 @@ namespace NationalInstruments.VisionCommon
             else if (sixteenBit && method == DisplayMappingConversionMethodChoice.Downshift)
             {
                 shift = DisplayMappingDownshiftLSB;
+                bits = DisplayMappingDownshiftMSB - shift + 1;
             }
             else if (sixteenBit && method == DisplayMappingConversionMethodChoice.MostSignificantBits)
             {
@@ -623,7 +624,7 @@ namespace NationalInstruments.VisionCommon
             low = 0;
             if (shift != -1)
             {
-                scale = 1.0 / (1 << Math.Max(0, Math.Min(shift, 16)));
+                scale = 255.0 / ((1 << Math.Max(1, Math.Min(bits, 16))) - 1) / (1 << Math.Max(0, Math.Min(shift, 16)));
                 return;
             }
             double minimum = data.Values.Min(), maximum = data.Values.Max(), high;
@@ -782,7 +783,8 @@ namespace NationalInstruments.VisionCommon
             {
                 element.LastROIDrawEvent += OnROIDrawn;
             }
-            foreach (ROIElement element in e.OldItems ?? new ROIElement[0])
+            // A reset (Clear) names no old items: the layer still holds them.
+            foreach (ROIElement element in e.Action == NotifyCollectionChangedAction.Reset ? _roiLayer.Children : e.OldItems ?? new ROIElement[0])
             {
                 element.LastROIDrawEvent -= OnROIDrawn;
             }

@@ -71,9 +71,9 @@ namespace NationalInstruments.VisionCommon
                     Filter = "PNG (*.png)|*.png|Windows Bitmap (*.bmp)|*.bmp|JPEG (*.jpg)|*.jpg|TIFF (*.tif)|*.tif",
                     DefaultExt = ".png"
                 };
-                if (dialog.ShowDialog() == true)
+                if (dialog.ShowDialog() == true && imaqWriteFile(image, dialog.FileName, IntPtr.Zero) == 0)
                 {
-                    imaqWriteFile(image, dialog.FileName, IntPtr.Zero);
+                    System.Windows.MessageBox.Show("The image could not be saved to " + dialog.FileName + ".");
                 }
             }
         }

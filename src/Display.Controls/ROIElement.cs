@@ -126,8 +126,10 @@ namespace NationalInstruments.VisionCommon
                     break;
                 case RectangleType:
                 case OvalType:
-                case RotatedRectangleType:
                     args.OtherParameters = new[] { (float)bounds.Width, (float)bounds.Height };
+                    break;
+                case RotatedRectangleType:
+                    args.OtherParameters = new[] { (float)(Points[1] - Points[0]).Length, (float)(Points[Points.Count - 1] - Points[0]).Length };
                     break;
                 case AnnulusType:
                     args.OtherParameters = new[] { (float)(Points[1] - Points[0]).Length, (float)(Points[2] - Points[0]).Length };
