@@ -166,8 +166,8 @@ namespace NationalInstruments.VisionCommon
 				displayControlModel.Bounds = CalibrateBounds(
 					obj.Bounds, 
 					imageDataDisplayCG.Bounds, 
-					470,
-					496,
+					DisplayControlModel.DefaultWidth,
+					DisplayControlModel.DefaultHeight,
 					DefaultCGDisplayWidth, 
 					DefaultCGDisplayHeight, 
 					0,
@@ -196,8 +196,8 @@ namespace NationalInstruments.VisionCommon
 				toolbarControlModel.Bounds = CalibrateBounds(
 					obj.Bounds, 
 					pluginToolPalette.Bounds, 
-					28,
-					496,
+					ToolbarControlModel.DefaultWidth,
+					ToolbarControlModel.DefaultHeight,
 					DefaultCGToolbarWidth,
 					DefaultCGToolbarHeight, 
 					xOffset,
@@ -225,8 +225,8 @@ namespace NationalInstruments.VisionCommon
 				imageInformationControlModel.Bounds = CalibrateBounds(
 					obj.Bounds, 
 					vScrollDisplay.Bounds, 
-					470,
-					22,
+					ImageInformationControlModel.DefaultWidth,
+					ImageInformationControlModel.DefaultHeight,
 					DefaultCGImageInfoboxWidth, 
 					DefaultCGImageInfoboxHeight, 
 					xOffset,
@@ -757,7 +757,7 @@ namespace NationalInstruments.VisionCommon
 		/// <returns></returns>
 		public static ConversionMessage DisplayControlNotSupported(string param)
 		{
-			return new GenericConversionMessageConstructor(nameof(DisplayControlNotSupported),
+			return new GenericConversionMessageConstructor(VisionConversionMessageId.DisplayControlNotSupported,
 				string.Format(LocalizedStrings.DisplayControlNotSupported, param),
 				MessageLevel.Message);
 		}

@@ -88,7 +88,7 @@ namespace NationalInstruments.VisionCommon
 			if (IsSelectedToolEnumType(parsedEnum))
 			{
 				var addedEnumMember = new XElement(XName.Get("EnumerationMember", PlatformFrameworkNamespace));
-				addedEnumMember.SetAttributeValue("Value", "19");
+				addedEnumMember.SetAttributeValue("Value", (int)ToolbarTool.ZoomRectangularSelection);
 				addedEnumMember.SetAttributeValue("Name", "ZoomRectangularSelection");
 
 				enumDescendants.ElementAt(_selectedToolEnum.Length - 1).AddAfterSelf(addedEnumMember);

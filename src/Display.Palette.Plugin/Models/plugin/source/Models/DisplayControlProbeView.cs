@@ -71,8 +71,8 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
                 VerticalAlignment = VerticalAlignment.Top,
                 HorizontalContentAlignment = HorizontalAlignment.Stretch,
                 VerticalContentAlignment = VerticalAlignment.Stretch,
-                Width = 28,
-                MaxWidth = 28
+                Width = ImageDisplayProbeDimensions.ToolbarWidth,
+                MaxWidth = ImageDisplayProbeDimensions.ToolbarWidth
             };
         }
 
@@ -88,8 +88,8 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
                 BorderThickness = new Thickness(),
                 Resources =
                     new ResourceDictionary(),
-                Height = 20,
-                MaxHeight = 20
+                Height = ImageDisplayProbeDimensions.InfoHeight,
+                MaxHeight = ImageDisplayProbeDimensions.InfoHeight
             };
         }
 
@@ -97,10 +97,10 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
         {
             return new DisplayControl
             {
-                Height = 256,
-                Width = 256,
-                MaxHeight = 500,
-                MaxWidth = 500,
+                Height = ImageDisplayProbeDimensions.ImageDisplayHeight,
+                Width = ImageDisplayProbeDimensions.ImageDisplayWidth,
+                MaxHeight = ImageDisplayProbeDimensions.ImageDisplayMaxHeight,
+                MaxWidth = ImageDisplayProbeDimensions.ImageDisplayMaxWidth,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Visible,
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Visible,
                 HorizontalAlignment = HorizontalAlignment.Left,
@@ -198,7 +198,7 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
             // As we are binding to the size of the probeview(parent), we need to be slighty smaller for the display control
             // to make room for the imageInformationControl and toolbarControl
             if (value == null) return null;
-            return (double) value >= 28 ? (double) value - 28 : 28;
+            return (double) value >= ImageDisplayProbeDimensions.ToolbarWidth ? (double) value - ImageDisplayProbeDimensions.ToolbarWidth : ImageDisplayProbeDimensions.ToolbarWidth;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -214,7 +214,7 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
             // As we are binding to the size of the probeview(parent), we need to be slighty smaller for the display control
             // to make room for the imageInformationControl and toolbarControl
             if (value == null) return null;
-            return (double) value >= 20 ? (double) value - 20 : 20;
+            return (double) value >= ImageDisplayProbeDimensions.InfoHeight ? (double) value - ImageDisplayProbeDimensions.InfoHeight : ImageDisplayProbeDimensions.InfoHeight;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
