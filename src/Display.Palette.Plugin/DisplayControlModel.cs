@@ -196,7 +196,7 @@ namespace NationalInstruments.VisionCommon
                     stringNode.OutputTerminal,
                     SourceModelIdSource.ModelBacked);
 
-                DataItem constructedImageDataItem = dfirDiagram.DfirRoot.CreateDataItem(("VISION" + _guidCache).ToString(), NITypes.UInt32);
+                DataItem constructedImageDataItem = dfirDiagram.DfirRoot.CreateDataItem("VISION" + _guidCache, NITypes.UInt32);
                 Terminal constructedImageWriteTerminal = DataAccessor.Create(dfirDiagram, constructedImageDataItem, Direction.Input).Terminal;
 
                 WiringHelpers.WireTogether(
@@ -462,16 +462,13 @@ namespace NationalInstruments.VisionCommon
                         break;
                     //Custom serialization of ROIDescriptor, userDefinedPalette8bit and userDefinedPalette16bit (the only Legacy Models that are not converted) to VM and XAML.
                     case DisplayControlModel.ROIDescriptorName:
-                        var roiData = Legacy.SerializeROIDescriptor((Legacy.ROIDescriptor)value);
-                        xaml.AttributePropertyValues.Add("ROIDataUpdater", roiData);
+                        xaml.AttributePropertyValues.Add("ROIDataUpdater", Legacy.SerializeROIDescriptor((Legacy.ROIDescriptor)value));
                         return;
                     case DisplayControlModel.UserDefinedPalette8BitName:
-                        var userData = Serialize.SerializeUserDefinedPalette((RGB[])value);
-                        xaml.AttributePropertyValues.Add("UserDefinedPalette8bitUpdater", userData);
+                        xaml.AttributePropertyValues.Add("UserDefinedPalette8bitUpdater", Serialize.SerializeUserDefinedPalette((RGB[])value));
                         return;
                     case DisplayControlModel.UserDefinedPalette16BitName:
-                        var userData2 = Serialize.SerializeUserDefinedPalette((RGB[])value);
-                        xaml.AttributePropertyValues.Add("UserDefinedPalette16bitUpdater", userData2);
+                        xaml.AttributePropertyValues.Add("UserDefinedPalette16bitUpdater", Serialize.SerializeUserDefinedPalette((RGB[])value));
                         return;
                    default:
                         base.VisitProperty(model, propertyName, propertyValue, xaml, context);
@@ -491,7 +488,7 @@ namespace NationalInstruments.VisionCommon
                 {
                     Name = new NameWithNamespace("Binding", "http://schemas.microsoft.com/winfx/2006/xaml/presentation")
                 };
-                String imageName = ("[VISION" + controlModel.IDCGUID + "].Value").ToString();
+                String imageName = "[VISION" + controlModel.IDCGUID + "].Value";
                 updateImageExtension.Properties.Add(new NameWithNamespace("Path", String.Empty), imageName);
                 updateImageExtension.Properties.Add(new NameWithNamespace("Mode", String.Empty), "OneWay");
                 xaml.AttributePropertyValues.Add(

@@ -198,8 +198,7 @@ namespace NationalInstruments.VisionCommon
                     roiUpdateFromModelInProgress = true;
                     if (!inROIGroupChangedEvent)
                     {
-                        string descXML = Legacy.SerializeROIDescriptor((Legacy.ROIDescriptor)value);
-                        wpfControl.ROIDataUpdater = descXML;
+                        wpfControl.ROIDataUpdater = Legacy.SerializeROIDescriptor((Legacy.ROIDescriptor)value);
                     }
                     roiUpdateFromModelInProgress = false;
                     break;
@@ -338,7 +337,7 @@ namespace NationalInstruments.VisionCommon
         public void OnRunFinished(PlatformVisual runtimeVisual)
         {
             DisplayControlModel dcModel = (this.Model as DisplayControlModel);
-            DisplayControl runtimeDisplayControl = (DisplayControl)(FrameworkElement)runtimeVisual;
+            DisplayControl runtimeDisplayControl = (DisplayControl)runtimeVisual;
             
             dcModel.UpdateImageUsingCounter = DisplayControl.GetUpdateImageControl(runtimeDisplayControl);
             
@@ -413,8 +412,7 @@ namespace NationalInstruments.VisionCommon
         {
             get
             {
-                NineGridData resource = NodeConfigurationHelper.GetImageData("/NationalInstruments.VisionCommon.Display.Palette.Plugin;component/Resources/PaletteIcon.xml", this);
-                yield return resource;
+                yield return NodeConfigurationHelper.GetImageData("/NationalInstruments.VisionCommon.Display.Palette.Plugin;component/Resources/PaletteIcon.xml", this);
             }
         }
 

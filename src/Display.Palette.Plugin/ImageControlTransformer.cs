@@ -68,9 +68,9 @@ namespace NationalInstruments.VisionCommon
 				return Task.FromResult<VisualModel>(ionRightClick);
 			}
 
-			DisplayControlModel displayControlModel = (DisplayControlModel)DisplayControlModel.Create(ElementCreateInfo.ForNew);
-			var toolbarControlModel = (ToolbarControlModel)ToolbarControlModel.Create(ElementCreateInfo.ForNew);
-			var imageInformationControlModel = (ImageInformationControlModel)ImageInformationControlModel.Create(ElementCreateInfo.ForNew);
+			DisplayControlModel displayControlModel = DisplayControlModel.Create(ElementCreateInfo.ForNew);
+			var toolbarControlModel = ToolbarControlModel.Create(ElementCreateInfo.ForNew);
+			var imageInformationControlModel = ImageInformationControlModel.Create(ElementCreateInfo.ForNew);
 
 			// associate follower models with display control model
 			toolbarControlModel.DisplayControlModel = displayControlModel;
@@ -107,9 +107,9 @@ namespace NationalInstruments.VisionCommon
 					}
 				}
 				// for CG: get toolbar visible and zoom scroll visible values
-				var imageDataDisplayCG = (Cosmetic)null;
-				var pluginToolPalette = (StdCluster)null;
-				var vScrollDisplay = (StdCluster)null;
+				Cosmetic imageDataDisplayCG = null;
+				StdCluster pluginToolPalette = null;
+				StdCluster vScrollDisplay = null;
 				var zoomScroll = true;
 				var panelScroll = true;
 
@@ -518,7 +518,7 @@ namespace NationalInstruments.VisionCommon
 								case (int)HatchStyle.BackwardDiagonal:
 								case (int)HatchStyle.Cross:
 								case (int)HatchStyle.DiagonalCross:
-									displayControlModel.BackgroundHatchStyle = (BackgroundHatchStyle)(int)displayMapping;
+									displayControlModel.BackgroundHatchStyle = (BackgroundHatchStyle)displayMapping;
 									break;
 							}
 							currentIndex = currentIndex + 4;

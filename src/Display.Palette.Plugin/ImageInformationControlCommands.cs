@@ -84,8 +84,7 @@ namespace NationalInstruments.VisionCommon
             if (control == null)
                 return false;
 
-            var command = (ICheckableCommandParameter)parameter;
-            command.IsChecked = control.ShowImageSize;
+            ((ICheckableCommandParameter)parameter).IsChecked = control.ShowImageSize;
             return true;
         }
 
@@ -105,8 +104,7 @@ namespace NationalInstruments.VisionCommon
             if (control == null)
                 return false;
 
-            var command = (ICheckableCommandParameter)parameter;
-            command.IsChecked = control.ShowImageType;
+            ((ICheckableCommandParameter)parameter).IsChecked = control.ShowImageType;
             return true;
         }
 
@@ -126,8 +124,7 @@ namespace NationalInstruments.VisionCommon
             if (control == null)
                 return false;
 
-            var command = (ICheckableCommandParameter)parameter;
-            command.IsChecked = control.ShowPixelValue;
+            ((ICheckableCommandParameter)parameter).IsChecked = control.ShowPixelValue;
             return true;
         }
 
@@ -147,8 +144,7 @@ namespace NationalInstruments.VisionCommon
             if (control == null)
                 return false;
 
-            var command = (ICheckableCommandParameter)parameter;
-            command.IsChecked = control.ShowROIInfo;
+            ((ICheckableCommandParameter)parameter).IsChecked = control.ShowROIInfo;
             return true;
         }
 
@@ -168,8 +164,7 @@ namespace NationalInstruments.VisionCommon
             if (control == null)
                 return false;
 
-            var command = (ICheckableCommandParameter)parameter;
-            command.IsChecked = control.ShowZoomValue;
+            ((ICheckableCommandParameter)parameter).IsChecked = control.ShowZoomValue;
             return true;
         }
 

@@ -370,8 +370,7 @@ namespace NationalInstruments.VisionCommon
             public override void VisitProperty(UIModel model, PropertySymbol propertyName, PropertyExpression propertyValue, TypelessXamlElement xaml, XamlGenerationContext context)
             {
                 base.VisitProperty(model, propertyName, propertyValue, xaml, context);
-                string propertyNameSolvedValue = propertyName.Name;
-                switch (propertyNameSolvedValue)
+                switch (propertyName.Name)
                 {
                     case ImageInformationControlModel.DisplayControlModelName:
                         var displayControlModel = (DisplayControlModel)propertyValue.CurrentValue;

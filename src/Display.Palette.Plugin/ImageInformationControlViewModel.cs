@@ -59,8 +59,7 @@ namespace NationalInstruments.VisionCommon
         /// <returns>An instance of Control associated with the UIViewModel</returns>
         public override object CreateView()
         {
-            ImageInformationControl control = new ImageInformationControl();
-            return control;
+            return new ImageInformationControl();
         }
 
         protected DisplayControlViewModel DisplayViewModel

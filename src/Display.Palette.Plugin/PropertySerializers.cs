@@ -12,7 +12,7 @@ namespace NationalInstruments.VisionCommon
             string data = string.Empty;
             if (value != null)
             {
-                data = Legacy.SerializeROIDescriptor(((value as ValueExpression).CurrentValue as Legacy.ROIDescriptor));
+                data = Legacy.SerializeROIDescriptor((value as ValueExpression).CurrentValue as Legacy.ROIDescriptor);
             }
 
             generator.WriteValue(data);

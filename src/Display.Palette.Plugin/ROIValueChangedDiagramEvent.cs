@@ -58,8 +58,7 @@ namespace NationalInstruments.VisionCommon
             eventData.DefineField(ToolFieldType, ToolFieldName);
             eventData.DefineField(CoordsFieldType, CoordsFieldName);
             eventData.DefineField(OtherFieldType, OtherFieldName);
-            var eventType = eventData.CreateType();
-            return eventType.MakeEvent(ROIValueChangedEventName);
+            return eventData.CreateType().MakeEvent(ROIValueChangedEventName);
         });
 
         /// <summary>

@@ -117,9 +117,7 @@ namespace NationalInstruments.VisionCommon
                 return;
             }
 
-            var propertyName = identifier.Name;
-
-            switch (propertyName)
+            switch (identifier.Name)
             {
                 case "DisplayControlModel":
                     if (DisplayViewModel == null)

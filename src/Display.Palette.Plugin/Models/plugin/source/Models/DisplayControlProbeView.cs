@@ -266,9 +266,7 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
             // Listening for Property changed on new image so the probe window can be updated.
             ((INotifyPropertyChanged)viewModel).PropertyChanged += ProperPropertyChanged;
 
-            var displayView = View;
-
-            displayView.SetBinding(DisplayControl.UpdateProbeImageUsingCounterProperty, new Binding { Mode = BindingMode.OneWay, Path = new PropertyPath("ProcessedValue", new object[0]), Source = viewModel });
+            View.SetBinding(DisplayControl.UpdateProbeImageUsingCounterProperty, new Binding { Mode = BindingMode.OneWay, Path = new PropertyPath("ProcessedValue", new object[0]), Source = viewModel });
         }
 
         private void ProperPropertyChanged(object sender, PropertyChangedEventArgs e)
