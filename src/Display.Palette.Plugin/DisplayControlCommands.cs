@@ -933,10 +933,10 @@ namespace NationalInstruments.VisionCommon
 			if (displayModel == null)
 				return;
 
-			IntPtr nMachineVis;
-			if (BitmapHelper.IDC_GetPrivateImageByName(displayModel.IDCGUID, out nMachineVis) == IDC_FUNCTION_RESULT.IdcSuccess)
+			IntPtr image;
+			if (BitmapHelper.IDC_GetPrivateImageByName(displayModel.IDCGUID, out image) == IDC_FUNCTION_RESULT.IdcSuccess)
 			{
-				Legacy.WIL.SaveImage(nMachineVis);
+				Legacy.WIL.SaveImage(image);
 			}
 		}
 
@@ -1364,13 +1364,13 @@ namespace NationalInstruments.VisionCommon
 			LabelTitle = DisplayCommandsStrings.RightRail_Setting_DownshiftLSBLabel,
 		};
 
-		private static bool IsSixteenBitPalette(PaletteType PaletteType)
+		private static bool IsSixteenBitPalette(PaletteType paletteType)
 		{
-			return PaletteType == PaletteType.Binary16Bit ||
-				PaletteType == PaletteType.Gradient16Bit ||
-				PaletteType == PaletteType.Rainbow16Bit ||
-				PaletteType == PaletteType.Temperature16Bit ||
-				PaletteType == PaletteType.User16Bit;
+			return paletteType == PaletteType.Binary16Bit ||
+				paletteType == PaletteType.Gradient16Bit ||
+				paletteType == PaletteType.Rainbow16Bit ||
+				paletteType == PaletteType.Temperature16Bit ||
+				paletteType == PaletteType.User16Bit;
 		}
 
 		/// <summary>

@@ -62,10 +62,10 @@ namespace NationalInstruments.VisionCommon
 				// NG does not allow dropping IMAQImage in Arrays or clusters, so in order to enable 
 				// auto layout and file conversion, create a substitute inside the Array or Cluster
 				// This item is in the panel, but does not reflect the behavior of a CG pluginDDO
-				var ionRightClick = IONameControlModel.Create(ElementCreateInfo.ForNew);
-				ionRightClick.IsEditable = false;
-				ionRightClick.DataType = controlContext.ControlDataType;
-				return Task.FromResult<VisualModel>(ionRightClick);
+				var ioNameControl = IONameControlModel.Create(ElementCreateInfo.ForNew);
+				ioNameControl.IsEditable = false;
+				ioNameControl.DataType = controlContext.ControlDataType;
+				return Task.FromResult<VisualModel>(ioNameControl);
 			}
 
 			DisplayControlModel displayControlModel = DisplayControlModel.Create(ElementCreateInfo.ForNew);
@@ -113,12 +113,12 @@ namespace NationalInstruments.VisionCommon
 				var zoomScroll = true;
 				var panelScroll = true;
 
-				foreach (BasicObject pluginDDOParts in ((Grouper)obj).Parts)
+				foreach (BasicObject pluginDDOPart in ((Grouper)obj).Parts)
 				{
-					switch (pluginDDOParts.GetType().Name)
+					switch (pluginDDOPart.GetType().Name)
 					{
 						case "StdCluster":
-							var stdClusterObject = (StdCluster)pluginDDOParts;
+							var stdClusterObject = (StdCluster)pluginDDOPart;
 							switch (stdClusterObject.PartID)
 							{
 								case PartID.Cosmetic8020:
@@ -131,17 +131,17 @@ namespace NationalInstruments.VisionCommon
 									continue;
 							}
 						case "Cosmetic":
-							var cosmeticObject = (Cosmetic)pluginDDOParts;
+							var cosmeticObject = (Cosmetic)pluginDDOPart;
 							switch (cosmeticObject.PartID)
 							{
 								case PartID.CGCosmetic:
 									imageDataDisplayCG = cosmeticObject;
 									continue;
 								case PartID.VScrollInPanel:
-									zoomScroll = !pluginDDOParts.Hidden;
+									zoomScroll = !pluginDDOPart.Hidden;
 									continue;
 								case PartID.HScrollInPanel:
-									panelScroll = !pluginDDOParts.Hidden;
+									panelScroll = !pluginDDOPart.Hidden;
 									continue;
 								default:
 									continue;
@@ -467,8 +467,8 @@ namespace NationalInstruments.VisionCommon
 							var greenValue = stringResource[(currentIndex + 1)];
 							var blueValue = stringResource[(currentIndex + 2)];
 							var alphaValue = (255 - stringResource[(currentIndex + 3)]);
-							var brush = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
-							displayControlModel.BackgroundSolidFillColor = brush;
+							var color = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
+							displayControlModel.BackgroundSolidFillColor = color;
 							currentIndex = currentIndex + 4;
 							break;
 						}
@@ -478,15 +478,15 @@ namespace NationalInstruments.VisionCommon
 							var greenValue = stringResource[(currentIndex + 1)];
 							var blueValue = stringResource[(currentIndex + 2)];
 							var alphaValue = (255 - stringResource[(currentIndex + 3)]);
-							var brush = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
-							displayControlModel.BackgroundHatchBackgroundColor = brush;
+							var color = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
+							displayControlModel.BackgroundHatchBackgroundColor = color;
 							currentIndex = currentIndex + 4;
 							break;
 						}
 						case 868: //Fill Style
 						{
-							uint displayMapping = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
-							switch (displayMapping)
+							uint fillStyle = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
+							switch (fillStyle)
 							{
 								case (int)BrushFillStyle.Solid:
 								{
@@ -509,8 +509,8 @@ namespace NationalInstruments.VisionCommon
 						}
 						case 872: //Hatch Style
 						{
-							uint displayMapping = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
-							switch (displayMapping)
+							uint hatchStyle = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
+							switch (hatchStyle)
 							{
 								case (int)HatchStyle.Horizontal:
 								case (int)HatchStyle.Vertical:
@@ -518,7 +518,7 @@ namespace NationalInstruments.VisionCommon
 								case (int)HatchStyle.BackwardDiagonal:
 								case (int)HatchStyle.Cross:
 								case (int)HatchStyle.DiagonalCross:
-									displayControlModel.BackgroundHatchStyle = (BackgroundHatchStyle)displayMapping;
+									displayControlModel.BackgroundHatchStyle = (BackgroundHatchStyle)hatchStyle;
 									break;
 							}
 							currentIndex = currentIndex + 4;
@@ -555,7 +555,7 @@ namespace NationalInstruments.VisionCommon
 							}
 							List<Legacy.Contour> contourList = new List<Legacy.Contour>(numberOfContours);
 
-							for (int index2 = 0; index2 < numberOfContours; index2++)
+							for (int contourIndex = 0; contourIndex < numberOfContours; contourIndex++)
 							{
 								if (!HasRemainingBytes(stringResource, currentIndex, 12))
 								{

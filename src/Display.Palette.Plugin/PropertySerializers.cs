@@ -31,9 +31,9 @@ namespace NationalInstruments.VisionCommon
             {
                 return true;
             }
-            var sourceValueAsPropExpr = (sourceValue as ValueExpression)?.Value as Legacy.ROIDescriptor;
-            var targetValueAsPropExpr = (targetValue as ValueExpression)?.Value as Legacy.ROIDescriptor;
-            return sourceValueAsPropExpr != null && targetValueAsPropExpr != null && sourceValueAsPropExpr.DeepCompareEqual(targetValueAsPropExpr);
+            var sourceDescriptor = (sourceValue as ValueExpression)?.Value as Legacy.ROIDescriptor;
+            var targetDescriptor = (targetValue as ValueExpression)?.Value as Legacy.ROIDescriptor;
+            return sourceDescriptor != null && targetDescriptor != null && sourceDescriptor.DeepCompareEqual(targetDescriptor);
         }
     }
 
@@ -63,9 +63,9 @@ namespace NationalInstruments.VisionCommon
             {
                 return true;
             }
-            var sourceValueAsPropExpr = (sourceValue as ValueExpression)?.Value as RGB[];
-            var targetValueAsPropExpr = (targetValue as ValueExpression)?.Value as RGB[];
-            return sourceValueAsPropExpr != null && targetValueAsPropExpr != null && AreUserPalettesEqual(sourceValueAsPropExpr, targetValueAsPropExpr);
+            var sourcePalette = (sourceValue as ValueExpression)?.Value as RGB[];
+            var targetPalette = (targetValue as ValueExpression)?.Value as RGB[];
+            return sourcePalette != null && targetPalette != null && AreUserPalettesEqual(sourcePalette, targetPalette);
         }
 
         private bool AreUserPalettesEqual(RGB[] sourcePalette, RGB[] targetPalette)

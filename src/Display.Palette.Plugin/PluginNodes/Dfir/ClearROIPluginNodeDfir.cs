@@ -83,27 +83,27 @@ namespace NationalInstruments.VisionCommon.PluginNodes.Dfir
         public override Task DoTypePropagationAsync(ITypePropagationAccessor typePropagationAccessor, CompileCancellationToken cancellationToken)
         {
             // Get the reference in and reference out terminals
-            var imageXInTerminal = this.Terminals[0];
-            var imageXOutTerminal = this.Terminals[1];
+            var controlRefInTerminal = this.Terminals[0];
+            var controlRefOutTerminal = this.Terminals[1];
 
             // Set the reference in and reference out terminals to the proxy type.
-            imageXInTerminal.DataType = _displayControlBaseProxyClassType;
-            imageXOutTerminal.DataType = _displayControlBaseProxyClassType;
+            controlRefInTerminal.DataType = _displayControlBaseProxyClassType;
+            controlRefOutTerminal.DataType = _displayControlBaseProxyClassType;
 
-            // If imageXInTerminal is wired
-            if (imageXInTerminal.ConnectedTerminal != null
+            // If controlRefInTerminal is wired
+            if (controlRefInTerminal.ConnectedTerminal != null
                 // and the connected terminal is compatible with DisplayControlBaseProxy
-                && imageXInTerminal.ConnectedTerminal.DataType.IsOrImplements(_displayControlBaseProxyClassType))
+                && controlRefInTerminal.ConnectedTerminal.DataType.IsOrImplements(_displayControlBaseProxyClassType))
             {
-                // Set the imageXInTerminal's type to the type of the wire.
-                imageXInTerminal.DataType = imageXInTerminal.ConnectedTerminal.DataType;
+                // Set the controlRefInTerminal's type to the type of the wire.
+                controlRefInTerminal.DataType = controlRefInTerminal.ConnectedTerminal.DataType;
 
-                // Set the imageXOutTerminal's type to the type of the wire.
-                imageXOutTerminal.DataType = imageXInTerminal.ConnectedTerminal.DataType;
+                // Set the controlRefOutTerminal's type to the type of the wire.
+                controlRefOutTerminal.DataType = controlRefInTerminal.ConnectedTerminal.DataType;
             }
 
-            // Check that the imageXInTerminal is wired
-            SemanticAnalysisTools.TestRequiredTerminalConnected(imageXInTerminal);
+            // Check that the controlRefInTerminal is wired
+            SemanticAnalysisTools.TestRequiredTerminalConnected(controlRefInTerminal);
 
             // return a completed task since we are finished.
             return AsyncHelpers.CompletedTask;

@@ -86,14 +86,14 @@ namespace NationalInstruments.VisionCommon.PluginNodes.Dfir
                 terminalAssociator.AssociateTerminalByIdentifier(SecondOutTerminalIdentifier, methodCallThirdInfo.Output);
 
                 // Get the method call terminal info for the fourth parameter
-                var methodCall4Info = methodCall.GetTerminalInfo(parameters.ElementAt(3));
+                var methodCallFourthInfo = methodCall.GetTerminalInfo(parameters.ElementAt(3));
                 // Associate the Coordinates terminal with the output of the fourth parameter.
-                terminalAssociator.AssociateTerminalByIdentifier(ThirdOutTerminalIdentifier, methodCall4Info.Output);
+                terminalAssociator.AssociateTerminalByIdentifier(ThirdOutTerminalIdentifier, methodCallFourthInfo.Output);
 
                 // Get the method call terminal info for the fifth parameter
-                var methodCall5Info = methodCall.GetTerminalInfo(parameters.ElementAt(4));
+                var methodCallFifthInfo = methodCall.GetTerminalInfo(parameters.ElementAt(4));
                 // Associate the Other Parameters terminal with the output of the fifth parameter.
-                terminalAssociator.AssociateTerminalByIdentifier(FourthOutTerminalIdentifier, methodCall5Info.Output);
+                terminalAssociator.AssociateTerminalByIdentifier(FourthOutTerminalIdentifier, methodCallFifthInfo.Output);
 
                 // Associate the ErrorInTerminal with the method call's error in graph terminal.
                 terminalAssociator.AssociateTerminalByIdentifier(ErrorInTerminalIdentifier, methodCall.ErrorInTerminal);
@@ -112,30 +112,30 @@ namespace NationalInstruments.VisionCommon.PluginNodes.Dfir
         public override Task DoTypePropagationAsync(ITypePropagationAccessor typePropagationAccessor, CompileCancellationToken cancellationToken)
         {
             // Get the three main terminals
-            var imageXInTerminal = this.Terminals[0];
-            var imageXOutTerminal = this.Terminals[2];
-            var colorTableOutTerminal = this.Terminals[1];
+            var controlRefInTerminal = this.Terminals[0];
+            var controlRefOutTerminal = this.Terminals[2];
+            var whichEventsInTerminal = this.Terminals[1];
 
             // Set the reference in and reference out terminals to the proxy type.
-            imageXInTerminal.DataType = _displayControlBaseProxyClassType;
-            imageXOutTerminal.DataType = _displayControlBaseProxyClassType;
+            controlRefInTerminal.DataType = _displayControlBaseProxyClassType;
+            controlRefOutTerminal.DataType = _displayControlBaseProxyClassType;
 
-            // If imageXInTerminal is wired
-            if (imageXInTerminal.ConnectedTerminal != null
+            // If controlRefInTerminal is wired
+            if (controlRefInTerminal.ConnectedTerminal != null
                 // and the connected terminal is compatible with DisplayControlBaseProxy
-                && imageXInTerminal.ConnectedTerminal.DataType.IsOrImplements(_displayControlBaseProxyClassType))
+                && controlRefInTerminal.ConnectedTerminal.DataType.IsOrImplements(_displayControlBaseProxyClassType))
             {
-                // Set the imageXInTerminal's type to the type of the wire.
-                imageXInTerminal.DataType = imageXInTerminal.ConnectedTerminal.DataType;
+                // Set the controlRefInTerminal's type to the type of the wire.
+                controlRefInTerminal.DataType = controlRefInTerminal.ConnectedTerminal.DataType;
 
-                // Set the imageXOutTerminal's type to the type of the wire.
-                imageXOutTerminal.DataType = imageXInTerminal.ConnectedTerminal.DataType;
+                // Set the controlRefOutTerminal's type to the type of the wire.
+                controlRefOutTerminal.DataType = controlRefInTerminal.ConnectedTerminal.DataType;
             }
 
-            // Check that the imageXInTerminal is wired
-            SemanticAnalysisTools.TestRequiredTerminalConnected(imageXInTerminal);
+            // Check that the controlRefInTerminal is wired
+            SemanticAnalysisTools.TestRequiredTerminalConnected(controlRefInTerminal);
             // Check that the WhichEvents input terminal is wired
-            SemanticAnalysisTools.TestRequiredTerminalConnected(colorTableOutTerminal);
+            SemanticAnalysisTools.TestRequiredTerminalConnected(whichEventsInTerminal);
 
             // return a completed task since we are finished.
             return AsyncHelpers.CompletedTask;

@@ -245,13 +245,13 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
         private void DisplayControlOnDataContextChanged(object sender, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var displayControl = sender as DisplayControl;
-            var proxy = dependencyPropertyChangedEventArgs.NewValue as VIProbeViewModel;
+            var probeViewModel = dependencyPropertyChangedEventArgs.NewValue as VIProbeViewModel;
             // When the probe is opened the first time the DisplayControlGUID has not change image as 
             // it is set to Guid.Empty, so we must therefore set it here
-            if (displayControl != null && proxy?.ProcessedValue != null)
+            if (displayControl != null && probeViewModel?.ProcessedValue != null)
             {
-                displayControl.DisplayControlGUID = ((ImaqDataValueProcessor.PointerCounter)proxy.ProcessedValue).ProbeImageGuid;
-                displayControl.IDCGUIDImagePtr = ((ImaqDataValueProcessor.PointerCounter)proxy.ProcessedValue).Ptr;
+                displayControl.DisplayControlGUID = ((ImaqDataValueProcessor.PointerCounter)probeViewModel.ProcessedValue).ProbeImageGuid;
+                displayControl.IDCGUIDImagePtr = ((ImaqDataValueProcessor.PointerCounter)probeViewModel.ProcessedValue).Ptr;
             }
         }
 
@@ -264,12 +264,12 @@ namespace NationalInstruments.VisionCommon.Models.plugin.source.Models
         public void BindToViewModel(IViewModel viewModel)
         { 
             // Listening for Property changed on new image so the probe window can be updated.
-            ((INotifyPropertyChanged)viewModel).PropertyChanged += ProperPropertyChanged;
+            ((INotifyPropertyChanged)viewModel).PropertyChanged += ProbePropertyChanged;
 
             View.SetBinding(DisplayControl.UpdateProbeImageUsingCounterProperty, new Binding { Mode = BindingMode.OneWay, Path = new PropertyPath("ProcessedValue", new object[0]), Source = viewModel });
         }
 
-        private void ProperPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void ProbePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             lock(_lock)
             {
