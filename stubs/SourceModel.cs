@@ -195,7 +195,7 @@ namespace NationalInstruments.SourceModel
         }
 
         /// <summary>
-        /// Sets the properties of a parsed element from its attributes; the parse calls it from <see cref="Initialize"/>.
+        /// Sets one property of a parsed element from its attribute; the parse that <see cref="Initialize"/> runs calls it for each one.
         /// </summary>
         internal void ParseProperty(PropertySymbol symbol, AttributePropertyParser parser)
         {

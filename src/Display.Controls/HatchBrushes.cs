@@ -8,7 +8,7 @@ namespace NationalInstruments.VisionCommon
     /// </summary>
     public static class HatchBrushes
     {
-        private const double Tile = 8;
+        private const double TileSize = 8;
 
         /// <summary>
         /// The hatch shown when nothing else is chosen: a light grey diagonal cross on white.
@@ -26,21 +26,21 @@ namespace NationalInstruments.VisionCommon
             var lines = new GeometryGroup();
             if (style == BackgroundHatchStyle.Horizontal || style == BackgroundHatchStyle.Cross)
             {
-                lines.Children.Add(new LineGeometry(new Point(0, Tile / 2), new Point(Tile, Tile / 2)));
+                lines.Children.Add(new LineGeometry(new Point(0, TileSize / 2), new Point(TileSize, TileSize / 2)));
             }
             if (style == BackgroundHatchStyle.Vertical || style == BackgroundHatchStyle.Cross)
             {
-                lines.Children.Add(new LineGeometry(new Point(Tile / 2, 0), new Point(Tile / 2, Tile)));
+                lines.Children.Add(new LineGeometry(new Point(TileSize / 2, 0), new Point(TileSize / 2, TileSize)));
             }
             if (style == BackgroundHatchStyle.ForwardDiagonal || style == BackgroundHatchStyle.DiagonalCross)
             {
-                lines.Children.Add(new LineGeometry(new Point(0, 0), new Point(Tile, Tile)));
+                lines.Children.Add(new LineGeometry(new Point(0, 0), new Point(TileSize, TileSize)));
             }
             if (style == BackgroundHatchStyle.BackwardDiagonal || style == BackgroundHatchStyle.DiagonalCross)
             {
-                lines.Children.Add(new LineGeometry(new Point(Tile, 0), new Point(0, Tile)));
+                lines.Children.Add(new LineGeometry(new Point(TileSize, 0), new Point(0, TileSize)));
             }
-            var tile = new Rect(0, 0, Tile, Tile);
+            var tile = new Rect(0, 0, TileSize, TileSize);
             var drawing = new DrawingGroup();
             drawing.Children.Add(new GeometryDrawing(new SolidColorBrush(background), null, new RectangleGeometry(tile)));
             drawing.Children.Add(new GeometryDrawing(null, new Pen(new SolidColorBrush(foreground), 1), lines));

@@ -18,7 +18,7 @@ namespace NationalInstruments.VisionCommon
         {
             get
             {
-                IEnumerable<IViewElement> controls = _dcModel.FollowerControls.Select(control => (IViewElement)control.Model);
+                IEnumerable<IViewElement> controls = _dcModel.FollowerControls.Select(control => control.Model);
 
                 IViewElement label = _dcModel.ToPanelControl().Label;
                 if (label != null)

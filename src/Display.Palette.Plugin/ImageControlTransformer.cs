@@ -338,7 +338,7 @@ namespace NationalInstruments.VisionCommon
 						}
 						case 812: //Display Mapping
 						{
-							uint displayMapping = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
+							uint displayMapping = stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24);
 							switch (displayMapping)
 							{
 								case (int)DisplayMode.LinearAbsoluteToMinMax: //Fall through
@@ -377,7 +377,7 @@ namespace NationalInstruments.VisionCommon
 							var greenValue = stringResource[(currentIndex + 1)];
 							var blueValue = stringResource[(currentIndex + 2)];
 							var alphaValue = (255 - stringResource[(currentIndex + 3)]);
-							SolidColorBrush brush = new SolidColorBrush(new System.Windows.Media.Color {R = (byte)redValue, G = (byte)greenValue, B = (byte)blueValue, A = (byte)alphaValue});
+							SolidColorBrush brush = new SolidColorBrush(new System.Windows.Media.Color {R = redValue, G = greenValue, B = blueValue, A = (byte)alphaValue});
 							displayControlModel.ROIColor = SMBrush.FromBrush(brush);
 							currentIndex = currentIndex + 4;
 							break;
@@ -467,8 +467,7 @@ namespace NationalInstruments.VisionCommon
 							var greenValue = stringResource[(currentIndex + 1)];
 							var blueValue = stringResource[(currentIndex + 2)];
 							var alphaValue = (255 - stringResource[(currentIndex + 3)]);
-							var color = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
-							displayControlModel.BackgroundSolidFillColor = color;
+							displayControlModel.BackgroundSolidFillColor = new SMColor((byte)alphaValue, redValue, greenValue, blueValue);
 							currentIndex = currentIndex + 4;
 							break;
 						}
@@ -478,14 +477,13 @@ namespace NationalInstruments.VisionCommon
 							var greenValue = stringResource[(currentIndex + 1)];
 							var blueValue = stringResource[(currentIndex + 2)];
 							var alphaValue = (255 - stringResource[(currentIndex + 3)]);
-							var color = new SMColor((byte)alphaValue, (byte)redValue, (byte)greenValue, (byte)blueValue);
-							displayControlModel.BackgroundHatchBackgroundColor = color;
+							displayControlModel.BackgroundHatchBackgroundColor = new SMColor((byte)alphaValue, redValue, greenValue, blueValue);
 							currentIndex = currentIndex + 4;
 							break;
 						}
 						case 868: //Fill Style
 						{
-							uint fillStyle = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
+							uint fillStyle = stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24);
 							switch (fillStyle)
 							{
 								case (int)BrushFillStyle.Solid:
@@ -509,7 +507,7 @@ namespace NationalInstruments.VisionCommon
 						}
 						case 872: //Hatch Style
 						{
-							uint hatchStyle = (uint)(stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24));
+							uint hatchStyle = stringResource[(currentIndex)] + ((uint)stringResource[(currentIndex + 1)] << 8) + ((uint)stringResource[(currentIndex + 2)] << 16) + ((uint)stringResource[(currentIndex + 3)] << 24);
 							switch (hatchStyle)
 							{
 								case (int)HatchStyle.Horizontal:
@@ -587,9 +585,7 @@ namespace NationalInstruments.VisionCommon
 								}
 								contourList.Add(contourObject);
 							}
-							var roiDescriptorValue = new Legacy.ROIDescriptor();
-							roiDescriptorValue.contours = contourList;
-							displayControlModel.ROIDescriptorData = roiDescriptorValue;
+							displayControlModel.ROIDescriptorData = new Legacy.ROIDescriptor { contours = contourList };
 						}
 
 						//Read 16bit Palette

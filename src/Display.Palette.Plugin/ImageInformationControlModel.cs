@@ -374,8 +374,7 @@ namespace NationalInstruments.VisionCommon
                 {
                     case ImageInformationControlModel.DisplayControlModelName:
                         var displayControlModel = (DisplayControlModel)propertyValue.CurrentValue;
-                        var attributeName = new NameWithNamespace("InfoPieces", string.Empty);
-                        xaml.AttributePropertyValues.Add(attributeName, GetPropertyBinding(displayControlModel, "InfoPieces", context));
+                        xaml.AttributePropertyValues.Add(new NameWithNamespace("InfoPieces", string.Empty), GetPropertyBinding(displayControlModel, "InfoPieces", context));
                         break;
                     default:
                         break;

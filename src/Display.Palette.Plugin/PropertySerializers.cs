@@ -20,8 +20,7 @@ namespace NationalInstruments.VisionCommon
 
         public override bool TryParse(SerializablePropertySymbol symbol, IElementPropertyParser parser, out object value)
         {
-            var roiDescriptor = Legacy.DeserializeROIDescriptor(parser.PropertyValue);
-            value = new ValueExpression(roiDescriptor);
+            value = new ValueExpression(Legacy.DeserializeROIDescriptor(parser.PropertyValue));
             return true;
         }
         
@@ -52,8 +51,7 @@ namespace NationalInstruments.VisionCommon
 
         public override bool TryParse(SerializablePropertySymbol symbol, IElementPropertyParser parser, out object value)
         {
-            var userPalette = Serialize.DeserializeUserDefinedPalette(parser.PropertyValue);
-            value = new ValueExpression(userPalette);
+            value = new ValueExpression(Serialize.DeserializeUserDefinedPalette(parser.PropertyValue));
             return true;
         }
 

@@ -581,10 +581,7 @@ namespace NationalInstruments.VisionCommon
         /// <inheritdoc />
         protected override IDocumentation CreateDocumentation()
         {
-            var defaultModelDocumentation = base.CreateDocumentation();
-            var documentation = new Documentation(defaultModelDocumentation);
-            documentation.Name = LocalizedStrings.ToolbarControlName;
-            return documentation;
+            return new Documentation(base.CreateDocumentation()) { Name = LocalizedStrings.ToolbarControlName };
         }
         #endregion
 

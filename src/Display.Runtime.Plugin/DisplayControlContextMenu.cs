@@ -50,13 +50,13 @@ namespace NationalInstruments.VisionCommon
                 display.ClearValue(FrameworkElement.ContextMenuProperty);
                 return;
             }
-            var palette = new MenuItem { Header = "Palette" };
+            var paletteMenu = new MenuItem { Header = "Palette" };
             foreach (var entry in Palettes)
             {
-                palette.Items.Add(Item(new GenericPaletteContextMenuCommand(display, entry.Item1, entry.Item2)));
+                paletteMenu.Items.Add(Item(new GenericPaletteContextMenuCommand(display, entry.Item1, entry.Item2)));
             }
             var menu = new ContextMenu();
-            menu.Items.Add(palette);
+            menu.Items.Add(paletteMenu);
             menu.Items.Add(Item(new SaveImageContextMenuCommand(display)));
             menu.Items.Add(Item(new ZoomToFitContextMenuCommand(display)));
             display.ContextMenu = menu;
